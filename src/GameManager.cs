@@ -573,6 +573,7 @@ public class GameManager : MonoBehaviour
 	{
 		if (ui_score.enabled)
 		{
+			ui_score.SetScoreText(text);
 		}
 	}
 

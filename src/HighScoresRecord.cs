@@ -1,4 +1,5 @@
 using System;
+using System.Net.Http;
 using System.Net.NetworkInformation;
 
 [Serializable]
@@ -16,7 +17,8 @@ public class HighScoresRecord
 	{
 		_appid = "com.lorratia.game.racingmoto";
 		_deviceId = "default";
-		url = "http://leaderboard.lorratia.com/games/daily.php";
+		// The setting LEADERBOARD_URL points the leaderboard at another server.
+		url = Environment.GetEnvironmentVariable("LEADERBOARD_URL") ?? "http://leaderboard.lorratia.com/games/daily.php";
 		scoreText = string.Empty;
 	}
 
@@ -46,7 +48,25 @@ public class HighScoresRecord
 		return "default";
 	}
 
+	/// <summary>
+	/// Asks the leaderboard for count scores of the mode from offset and hands the answer, one score per
+	/// line, to the score view; an answer that can't be had leaves the text empty.
+	/// </summary>
 	public virtual void queryScore(int mode, int offset, int count)
 	{
+		string query = url + "?appid=" + Uri.EscapeDataString(_appid) + "&deviceid=" + Uri.EscapeDataString(_deviceId) + "&mode=" + mode + "&offset=" + offset + "&count=" + count;
+		try
+		{
+			using (HttpClient client = new HttpClient())
+			{
+				client.Timeout = TimeSpan.FromSeconds(5);
+				scoreText = client.GetStringAsync(query).Result;
+			}
+		}
+		catch (Exception)
+		{
+			scoreText = string.Empty;
+		}
+		GameManager.GetSingleton().UpdateScoreText(scoreText);
 	}
 }

@@ -520,6 +520,12 @@ public partial class InGameStatus : MonoBehaviour
 		EnableExplosionIcon(false);
 	}
 
+	public void EnableExplosionIcon (bool enable)
+	{
+		if (ui_explosionBG)
+			ui_explosionBG.enabled = enable;
+	}
+
 	public bool IsExploCTStarted ()
 	{
 		return ui_exploCTStarted;

@@ -15,7 +15,7 @@ public class RecordData {
 	/// <summary>
 	/// Null only reads. Any other value must be a boxed int; it is stored and sets DataChanged.
 	/// </summary>
-	public static int BestScorePoint (object val) {		
+	public static int BestScorePoint (object val = null) {		
 		if(val!=null){
 			DataChanged = true;
 			_BestScorePoint = (int)(val);
@@ -23,7 +23,7 @@ public class RecordData {
 		return _BestScorePoint;
 	}
 	
-	public static int GoldCount (object val) {
+	public static int GoldCount (object val = null) {
 		if(val!=null){
 			DataChanged = true;
 			_GoldCount = (int)(val);
@@ -39,7 +39,7 @@ public class RecordData {
 		return _SelectCarIdx;
 	}
 
-	public static bool EnableSound(object val) { 
+	public static bool EnableSound(object val = null) { 
 		if(val!=null){
 			DataChanged = true;
 			// Kept as 1 or 0 so PlayerPrefs can store it as an int.

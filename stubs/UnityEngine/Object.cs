@@ -54,7 +54,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((field.Attributes & FieldAttributes.NotSerialized) != 0 || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null))
+					if (field.IsDefined(typeof(NonSerializedAttribute)) || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null))
 						continue;
 					field.SetValue(to, Remap(field.GetValue(from), map));
 				}

@@ -253,6 +253,7 @@ public class Host
 		coinElement.ui_coin = Sprite("CoinIcon", coin, false);
 		coinElement.ui_coinText = Label("CoinText", coin, "+20", false);
 		hud.coinModel = coin;
+		hud.moveOffsetY = 60f;
 		hud.ui_distance = Label("Distance", ingame, "0");
 		hud.ui_score = Label("Score", ingame, "0");
 		hud.ui_time = Label("Time", ingame, "0'0\"00");

@@ -36,8 +36,8 @@ public class AllCarStatus
 	public static CarStatus[] ALL_STATUS = new CarStatus[]
 	{
 		new CarStatus(0, 2, 2, 2, 3),
-		new CarStatus(2000, 3, 3, 3, 3),
-		new CarStatus(5000, 4, 4, 3, 4),
-		new CarStatus(10000, 5, 5, 4, 5)
+		new CarStatus(100, 3, 3, 3, 3),
+		new CarStatus(300, 4, 4, 3, 4),
+		new CarStatus(600, 5, 5, 4, 5)
 	};
 }

@@ -781,7 +781,7 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ignored outside the shop and the main menu.
+	/// Ignored outside the shop and the main menu, which startup shows too.
 	/// </summary>
 	public virtual void UpdateFreeCoinView(bool enable)
 	{
@@ -790,7 +790,7 @@ public class GameManager : MonoBehaviour
 			ExhibirStatus val = ui_exhibir.GetComponent("ExhibirStatus") as ExhibirStatus;
 			val.CheckFreeCoinUI(enable);
 		}
-		else if (mGameState == 7)
+		else if (mGameState == 7 || mGameState == 3)
 		{
 			MenuStatus val2 = ui_menus.GetComponent("MenuStatus") as MenuStatus;
 			val2.CheckFreeCoinUI(enable);

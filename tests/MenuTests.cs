@@ -58,7 +58,7 @@ public class MenuTests
 	[Fact]
 	public void RecordsComeBackOnTheNextRun()
 	{
-		using (Play play = Play.WithRecords("GoldCount\t2500", "BestScorePoint\t900", "ScoreList\t900|40"))
+		using (Play play = Play.WithRecords("GoldCount\t250", "BestScorePoint\t900", "ScoreList\t900|40"))
 		{
 			play.Do("send GameManager OnClickSelectCar", "send GameManager OnExhibirNextCar", "send GameManager OnBuyExhibirCar",
 				"send GameManager OnExhibirStart", "frames 2", "send GameManager OnClickMainMenu", "send GameManager OnClickSound MenuSound");
@@ -66,7 +66,7 @@ public class MenuTests
 		using (Play again = new Play(false))
 		{
 			string shop = again.Do("send GameManager OnClickSelectCar", "frames 1", "screen");
-			Assert.Contains("label Coins: 500", shop);
+			Assert.Contains("label Coins: 150", shop);
 			Assert.Contains("label BestScore: 900", shop);
 			Assert.DoesNotContain("sprite Lock1", shop);
 			Assert.Equal(1, RecordData.SelectCarIdx(null));
@@ -94,6 +94,8 @@ public class MenuTests
 		using (Play play = new Play())
 		{
 			Assert.DoesNotContain("FreeCoin", play.Screen());
+			Assert.Contains("sprite FreeCoinBG", play.Do("send GameManager UpdateFreeCoinView true", "screen"));
+			Assert.DoesNotContain("FreeCoin", play.Do("send GameManager UpdateFreeCoinView false", "screen"));
 			string shop = play.Do("answer IsOfferWallEnable 1", "send GameManager OnClickSelectCar", "screen");
 			Assert.Contains("sprite FreeCoin", shop);
 			Assert.DoesNotContain("sprite FreeCoin", play.Do("send GameManager UpdateFreeCoinView false", "screen"));

@@ -10,10 +10,10 @@ public class ShopScoreTests
 	[Fact]
 	public void ShopShowsCarsBuysWithEnoughGoldAndStartsOnlyUnlockedCars()
 	{
-		using (Play play = Play.WithRecords("GoldCount\t2100", "BestScorePoint\t700"))
+		using (Play play = Play.WithRecords("GoldCount\t150", "BestScorePoint\t700"))
 		{
 			string shop = play.Do("send GameManager OnClickSelectCar", "frames 15", "screen");
-			Assert.Contains("label BestScore: 700\n  label Coins: 2100", shop);
+			Assert.Contains("label BestScore: 700\n  label Coins: 150", shop);
 			Assert.Contains("sprite PlayButton\n", shop);
 			Assert.Contains("sprite Lock1\n", shop);
 			Assert.Contains("sprite SelectFrame x=-130", shop);
@@ -22,24 +22,24 @@ public class ShopScoreTests
 
 			string third = play.Do("send GameManager OnSelectExhibirCar 2", "frames 15", "screen");
 			Assert.Contains("sprite SelectFrame x=129", third);
-			Assert.Contains("label Price: 5000", third);
+			Assert.Contains("label Price: 300", third);
 			Assert.Contains("sprite PlayButton x=-200", third);
 			Assert.Contains("sprite BuyButton\n", third);
 			Assert.Contains("panel Life clip x=-20.5", third);
 			Assert.Null(GameObject.Find("Car0(Clone)"));
 			string poor = play.Do("send GameManager OnBuyExhibirCar", "send GameManager OnExhibirStart", "frames 1", "screen");
-			Assert.Contains("label Coins: 2100", poor);
+			Assert.Contains("label Coins: 150", poor);
 			Assert.Contains("sprite Lock2", poor);
 			Assert.Contains("view ui_exhibir", poor);
 
 			string bought = play.Do("send GameManager OnExhibirPreCar", "send GameManager OnBuyExhibirCar", "frames 15", "screen");
-			Assert.Contains("label Coins: 100", bought);
+			Assert.Contains("label Coins: 50", bought);
 			Assert.DoesNotContain("Lock1", bought);
 			Assert.Contains("sprite PlayButton\n", bought);
 			Assert.True(RecordData.IsCarUnlock(1));
 
 			play.Do("send GameManager OnExhibirNextCar", "send GameManager OnExhibirNextCar", "send GameManager OnExhibirNextCar");
-			Assert.Contains("label Price: 10000", play.Screen());
+			Assert.Contains("label Price: 600", play.Screen());
 			play.Do("send GameManager OnExhibirPreCar", "send GameManager OnExhibirPreCar", "send GameManager OnExhibirStart", "frames 1");
 			Assert.Contains("view ui_ingame", play.Screen());
 			Assert.True(GameObject.Find("Car1(Clone)"));

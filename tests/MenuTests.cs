@@ -72,6 +72,8 @@ public class MenuTests
 			Assert.Equal(1, RecordData.SelectCarIdx(null));
 			Assert.Equal("900 40", RecordData.GetScoreList().Join(" "));
 			Assert.False(RecordData.EnableSound());
+			again.Do("send GameManager OnExhibirBack", "send GameManager onClickPlay");
+			Assert.True(GameObject.Find("Car1(Clone)"));
 		}
 	}
 

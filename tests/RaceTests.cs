@@ -147,8 +147,7 @@ public class RaceTests
 			Assert.Contains("view ui_menus", menu);
 			Assert.DoesNotContain("ui_ingame", menu);
 			Assert.Equal(1f, Time.timeScale);
-			Assert.Equal(0, RoadCars());
-			Assert.Null(GameObject.Find("Car0(Clone)"));
+			Assert.DoesNotContain(Engine.Objects, go => go.name.StartsWith("RoadCar") && go.name.EndsWith("(Clone)") || go.name == "Car0(Clone)");
 			Assert.Null(GameObject.Find("Road0(Clone)"));
 			Assert.Contains("GoldCount\t20", System.IO.File.ReadAllText(Play.Prefs));
 		}

@@ -43,13 +43,11 @@ namespace UnityEngine
 		public static float volume = 1f;
 	}
 
+	/// Has no clips here: Play starts nothing.
 	public class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-
 		public void Play()
 		{
-			isPlaying = true;
 		}
 	}
 

@@ -712,8 +712,8 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public virtual void SetAdsVisible(bool visible)
 	{
-		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		if (visible)
 		{
 			activity.Call("EnableAds", new object[0]);
@@ -754,8 +754,8 @@ public class GameManager : MonoBehaviour
 
 	public virtual void NotifyMenuUIVisible()
 	{
-		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		activity.Call("OnMainMenuVisible", new object[0]);
 	}
 

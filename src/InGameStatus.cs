@@ -536,8 +536,8 @@ public partial class InGameStatus : MonoBehaviour
 		// Zero or negative scores are never sent to the Android activity.
 		if(score>0)
 		{
-			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+			using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 			jo.Call("SubmitLocalScore",score.ToString());
 		}
 	}

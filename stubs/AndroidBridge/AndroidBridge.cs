@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
 		static readonly Dictionary<string, int> answers = new Dictionary<string, int>();
 
@@ -26,6 +26,11 @@ namespace UnityEngine
 		internal static void Print(string name, object[] args)
 		{
 			Console.WriteLine("activity: " + name + "(" + string.Join(", ", args.Select(a => a.ToString())) + ")");
+		}
+
+		/// There is no native reference here to release.
+		public void Dispose()
+		{
 		}
 
 		public void Call(string methodName, params object[] args)

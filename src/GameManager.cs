@@ -67,10 +67,6 @@ public class GameManager : MonoBehaviour
 		dumy = new Rect(10f, 10f, 450f, 20f);
 	}
 
-	static GameManager()
-	{
-	}
-
 	/// <summary>
 	/// The most recent Awake owns the singleton. GetSingleton returns null until some instance has
 	/// woken.
@@ -79,7 +75,7 @@ public class GameManager : MonoBehaviour
 	{
 		singleton_ = this;
 		resourceMgr_ = GetComponent("ResourceManager") as ResourceManager;
-		cameraFollow_ = (GetMainCamera().GetComponent("CamSmoothFollow_") as CamSmoothFollow_);
+		cameraFollow_ = GetMainCamera().GetComponent("CamSmoothFollow_") as CamSmoothFollow_;
 		// The road, car and level objects are built lazily by Initial on the first Restart, not
 		// here.
 		initialized_ = false;
@@ -102,7 +98,7 @@ public class GameManager : MonoBehaviour
 			ui_menus.SetActiveRecursively(true);
 		}
 		PlayBGSound(true);
-		inGameStatus_ = (ui_ingame.GetComponent("InGameStatus") as InGameStatus);
+		inGameStatus_ = ui_ingame.GetComponent("InGameStatus") as InGameStatus;
 		carMgr_.SelectCar(RecordData.SelectCarIdx(null));
 		SyncLocalScores();
 		SetAdsVisible(true);
@@ -169,7 +165,6 @@ public class GameManager : MonoBehaviour
 
 	public virtual void LateUpdate()
 	{
-		GameManager gameManager = this;
 		// Restart leaves the game in state 1; racing starts only once the car reports ready.
 		if (mGameState == 1 && carMgr_.GetCarContrl().IsReady)
 		{
@@ -182,9 +177,9 @@ public class GameManager : MonoBehaviour
 			carMgr_.UpdateRoadCars();
 		}
 		// Replay only sets state 11; the teardown and restart run here on the next LateUpdate.
-		if (!(mGameState != 11))
+		if (mGameState == 11)
 		{
-			gameManager.Do_Replay();
+			Do_Replay();
 		}
 	}
 
@@ -208,8 +203,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public virtual void Restart(float offsetZ)
 	{
-		GameManager gameManager = this;
-		gameManager.Initial();
+		Initial();
 		Time.timeScale = 1f;
 		EnsureModelsCreated();
 		SetCameraTraction(0);
@@ -217,7 +211,7 @@ public class GameManager : MonoBehaviour
 		carMgr_.Restart();
 		CamSmoothFollow_ val = GetMainCamera().GetComponent("CamSmoothFollow_") as CamSmoothFollow_;
 		val.Restart(carMgr_.GetRacingCarMassCenter());
-		carMgr_.UpdateCarPosZ(val.gameObject.transform.position.z + (float)val.GetConstDistance() + offsetZ);
+		carMgr_.UpdateCarPosZ(val.gameObject.transform.position.z + val.GetConstDistance() + offsetZ);
 		// Resets LevelCount to 0 and the next threshold to 800.
 		UpdateLevel(true);
 		mGameState = 1;
@@ -298,7 +292,7 @@ public class GameManager : MonoBehaviour
 	public virtual void OnCameraUpdate(float moveRange)
 	{
 		roadPieceMgr_.OnCameraMove(moveRange);
-		if (!((double)moveRange <= (double)nextLevelRange_))
+		if (moveRange > nextLevelRange_)
 		{
 			LevelCount++;
 			UpdateLevel(false);
@@ -334,13 +328,12 @@ public class GameManager : MonoBehaviour
 				// Range with ints excludes the max, so only types 0 to 2 grow and index 3 never
 				// does.
 				int carType = UnityEngine.Random.Range(0, 3);
-				int[] counts = CurrentLevel.carCount;
-				counts[carType] = counts[carType] + 1;
+				CurrentLevel.carCount[carType]++;
 			}
 			// Applied after the copy, so level 1 gets 0.2 + 0.1 = 0.3. Each step past the table
 			// adds another 0.1 on top of the last value. A restart does not add it, so level 0
 			// stays 0.1.
-			CurrentLevel.turnProbability = CurrentLevel.turnProbability + 0.1f;
+			CurrentLevel.turnProbability += 0.1f;
 		}
 		else
 		{
@@ -383,31 +376,27 @@ public class GameManager : MonoBehaviour
 
 	public virtual void ShowLoadingUI()
 	{
-		GameManager gameManager = this;
-		gameManager.ShowView(UI_VIEW_TYPE.LOADING);
+		ShowView(UI_VIEW_TYPE.LOADING);
 	}
 
 	public virtual void ShowMenusUI()
 	{
-		GameManager gameManager = this;
 		NotifyMenuUIVisible();
-		gameManager.ShowView(UI_VIEW_TYPE.MAIN_MENUS);
+		ShowView(UI_VIEW_TYPE.MAIN_MENUS);
 	}
 
 	public virtual void ShowGameUI()
 	{
-		GameManager gameManager = this;
 		SetAdsVisible(false);
-		gameManager.ShowView(UI_VIEW_TYPE.IN_GAME);
+		ShowView(UI_VIEW_TYPE.IN_GAME);
 	}
 
 	public virtual void ShowExhibirUI()
 	{
-		GameManager gameManager = this;
 		SetAdsVisible(false);
 		ExhibirStatus val = ui_exhibir.GetComponent("ExhibirStatus") as ExhibirStatus;
 		val.UpdateStatus();
-		gameManager.ShowView(UI_VIEW_TYPE.CAR_SHOP);
+		ShowView(UI_VIEW_TYPE.CAR_SHOP);
 		carMgr_.ShowExhibiarBackGround(true);
 	}
 
@@ -424,31 +413,27 @@ public class GameManager : MonoBehaviour
 
 	private void ShowMoreUI()
 	{
-		GameManager gameManager = this;
 		SetAdsVisible(false);
-		gameManager.ShowView(UI_VIEW_TYPE.MORE_GAMES);
+		ShowView(UI_VIEW_TYPE.MORE_GAMES);
 	}
 
 	public virtual void ShowScoreUI()
 	{
-		GameManager gameManager = this;
 		SetAdsVisible(false);
 		scoreRcd_.queryScore(0, 0, 20);
-		gameManager.ShowView(UI_VIEW_TYPE.SCORE);
+		ShowView(UI_VIEW_TYPE.SCORE);
 	}
 
 	public virtual void ShowGameOverUI()
 	{
-		GameManager gameManager = this;
 		SetAdsVisible(true);
-		gameManager.ShowView(UI_VIEW_TYPE.GAME_OVER);
+		ShowView(UI_VIEW_TYPE.GAME_OVER);
 	}
 
 	public virtual void ShowGamePauseUI()
 	{
-		GameManager gameManager = this;
 		SetAdsVisible(true);
-		gameManager.ShowView(UI_VIEW_TYPE.GAME_PAUSE);
+		ShowView(UI_VIEW_TYPE.GAME_PAUSE);
 	}
 
 	/// <summary>
@@ -583,7 +568,6 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public virtual void ToMenuScene(int fromState)
 	{
-		GameManager gameManager = this;
 		if (fromState == 8)
 		{
 			carMgr_.HideAllExhibirCar();
@@ -591,7 +575,7 @@ public class GameManager : MonoBehaviour
 		else if (fromState == 5 || fromState == 2 || fromState == 6)
 		{
 			carMgr_.HideRacingScene();
-			gameManager.Release();
+			Release();
 		}
 		inGameStatus_.UpdateScorePoint();
 		Time.timeScale = 1f;
@@ -630,8 +614,7 @@ public class GameManager : MonoBehaviour
 
 	public virtual void ToMoreGameScene()
 	{
-		GameManager gameManager = this;
-		gameManager.ShowMoreUI();
+		ShowMoreUI();
 		mGameState = 9;
 	}
 
@@ -647,10 +630,9 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public virtual void CarCrashEnd()
 	{
-		GameManager gameManager = this;
 		inGameStatus_.ResetSpeedProgress();
 		inGameStatus_.ResetScoreFactor();
-		gameManager.ShowView(UI_VIEW_TYPE.GAME_OVER);
+		ShowView(UI_VIEW_TYPE.GAME_OVER);
 		mGameState = 6;
 		ShowAdAndPrompt();
 	}
@@ -660,12 +642,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public virtual bool CanRefleshUpdate()
 	{
-		bool flag = mGameState == 5;
-		if (!flag)
-		{
-			flag = (mGameState == 6);
-		}
-		return flag;
+		return mGameState == 5 || mGameState == 6;
 	}
 
 	public virtual void PlayBGSound(bool enable)
@@ -694,7 +671,6 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	private void Do_Replay()
 	{
-		GameManager gameManager = this;
 		float distanceOffset = cameraFollow_.GetDistanceOffset();
 		if (carMgr_.GetCarContrl().isEngineStoped())
 		{
@@ -702,7 +678,7 @@ public class GameManager : MonoBehaviour
 		}
 		inGameStatus_.Reset();
 		RecordData.SaveRecord();
-		gameManager.Release();
+		Release();
 		Restart(distanceOffset);
 	}
 
@@ -828,9 +804,5 @@ public class GameManager : MonoBehaviour
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		int result = activity.Call<int>("QuitImmediately", new object[0]);
 		return result == 1;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -24,9 +24,8 @@ public class HighScoresRecord
 
 	public virtual void Initial()
 	{
-		HighScoresRecord highScoresRecord = this;
 		// Replaces the "default" device id set in the constructor.
-		_deviceId = highScoresRecord.GetMacAddress();
+		_deviceId = GetMacAddress();
 	}
 
 	/// <summary>

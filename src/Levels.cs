@@ -11,37 +11,21 @@ public class Level
 
 	public float turnProbability;
 
-    private bool constructed;
-
 	/// <summary>
 	/// Always four car types, so CopyFrom can pad shorter tables.
 	/// </summary>
 	public Level()
 	{
-        if (constructed)
-        {
-        }
-        else
-        {
-            constructed = true;
-        }
 		carCount = new int[4];
 	}
 
-	public Level(int[] paramArrayOfInt, float paramFloat1, float paramFloat2, float paramFloat3)
+	public Level(int[] paramCarCount, float paramTurnProbability, float paramMinVelocity, float paramMaxVelocity)
 	{
-        if (constructed)
-        {
-        }
-        else
-        {
-            constructed = true;
-        }
 		// Keeps the caller's array by reference, and the speeds are truncated to int.
-		carCount = paramArrayOfInt;
-		turnProbability = paramFloat1;
-		minVelocity = (int)paramFloat2;
-		maxVelocity = (int)paramFloat3;
+		carCount = paramCarCount;
+		turnProbability = paramTurnProbability;
+		minVelocity = (int)paramMinVelocity;
+		maxVelocity = (int)paramMaxVelocity;
 	}
 
 	/// <summary>

@@ -180,8 +180,4 @@ public class MenuItemHandler : MonoBehaviour
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		activity.Call("ShowLocalScore", new object[0]);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

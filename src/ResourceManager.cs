@@ -94,7 +94,4 @@ public class ResourceManager : MonoBehaviour {
 	public virtual TreeObject GetRoadTree(int index){
 		return this.roadTrees[index];
 	}
-	
-	public virtual void Main () {
-	}
 }

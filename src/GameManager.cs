@@ -209,9 +209,9 @@ public class GameManager : MonoBehaviour
 		SetCameraTraction(0);
 		roadPieceMgr_.Restart();
 		carMgr_.Restart();
-		CamSmoothFollow_ val = GetMainCamera().GetComponent("CamSmoothFollow_") as CamSmoothFollow_;
-		val.Restart(carMgr_.GetRacingCarMassCenter());
-		carMgr_.UpdateCarPosZ(val.gameObject.transform.position.z + val.GetConstDistance() + offsetZ);
+		CamSmoothFollow_ camFollow = GetMainCamera().GetComponent("CamSmoothFollow_") as CamSmoothFollow_;
+		camFollow.Restart(carMgr_.GetRacingCarMassCenter());
+		carMgr_.UpdateCarPosZ(camFollow.gameObject.transform.position.z + camFollow.GetConstDistance() + offsetZ);
 		// Resets LevelCount to 0 and the next threshold to 800.
 		UpdateLevel(true);
 		mGameState = 1;
@@ -394,16 +394,16 @@ public class GameManager : MonoBehaviour
 	public virtual void ShowExhibirUI()
 	{
 		SetAdsVisible(false);
-		ExhibirStatus val = ui_exhibir.GetComponent("ExhibirStatus") as ExhibirStatus;
-		val.UpdateStatus();
+		ExhibirStatus exhibirStatus = ui_exhibir.GetComponent("ExhibirStatus") as ExhibirStatus;
+		exhibirStatus.UpdateStatus();
 		ShowView(UI_VIEW_TYPE.CAR_SHOP);
 		carMgr_.ShowExhibiarBackGround(true);
 	}
 
 	public virtual void UpdateExhibirUISelection(int selIdx)
 	{
-		ExhibirStatus val = ui_exhibir.GetComponent("ExhibirStatus") as ExhibirStatus;
-		val.UpdateView(selIdx);
+		ExhibirStatus exhibirStatus = ui_exhibir.GetComponent("ExhibirStatus") as ExhibirStatus;
+		exhibirStatus.UpdateView(selIdx);
 	}
 
 	public virtual ExhibirStatus GetExhibirView()
@@ -586,8 +586,8 @@ public class GameManager : MonoBehaviour
 	public virtual void ToExhibirCarScene()
 	{
 		carMgr_.ExhibirThisCar(0);
-		CamSmoothFollow_ val = GetMainCamera().GetComponent("CamSmoothFollow_") as CamSmoothFollow_;
-		val.ChangeCameraMode(1);
+		CamSmoothFollow_ camFollow = GetMainCamera().GetComponent("CamSmoothFollow_") as CamSmoothFollow_;
+		camFollow.ChangeCameraMode(1);
 		inGameStatus_.UpdateScorePoint();
 		ShowExhibirUI();
 		mGameState = 8;
@@ -763,13 +763,13 @@ public class GameManager : MonoBehaviour
 	{
 		if (mGameState == 8)
 		{
-			ExhibirStatus val = ui_exhibir.GetComponent("ExhibirStatus") as ExhibirStatus;
-			val.CheckFreeCoinUI(enable);
+			ExhibirStatus exhibirStatus = ui_exhibir.GetComponent("ExhibirStatus") as ExhibirStatus;
+			exhibirStatus.CheckFreeCoinUI(enable);
 		}
 		else if (mGameState == 7 || mGameState == 3)
 		{
-			MenuStatus val2 = ui_menus.GetComponent("MenuStatus") as MenuStatus;
-			val2.CheckFreeCoinUI(enable);
+			MenuStatus menuStatus = ui_menus.GetComponent("MenuStatus") as MenuStatus;
+			menuStatus.CheckFreeCoinUI(enable);
 		}
 	}
 

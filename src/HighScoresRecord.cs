@@ -34,10 +34,10 @@ public class HighScoresRecord
 	private string GetMacAddress()
 	{
 		NetworkInterface[] allNetworkInterfaces = NetworkInterface.GetAllNetworkInterfaces();
-		int num = 0;
-		for (int num2 = allNetworkInterfaces.Length; num < num2; num++)
+		int i = 0;
+		for (int count = allNetworkInterfaces.Length; i < count; i++)
 		{
-			NetworkInterface networkInterface = allNetworkInterfaces[num];
+			NetworkInterface networkInterface = allNetworkInterfaces[i];
 			PhysicalAddress physicalAddress = networkInterface.GetPhysicalAddress();
 			if (physicalAddress.ToString() != string.Empty)
 			{

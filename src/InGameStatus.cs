@@ -248,7 +248,7 @@ public partial class InGameStatus : MonoBehaviour
 		if (dist - moveDistance < 1)
 			return;
 		dist = Mathf.FloorToInt (dist);
-		curScorePoint += (int)(((dist - moveDistance)) * factor);
+		curScorePoint += (int)((dist - moveDistance) * factor);
 		moveDistance = (int)dist;
 		ui_distance.text = moveDistance.ToString ();
 		ui_score.text = curScorePoint.ToString();

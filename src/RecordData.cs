@@ -85,8 +85,8 @@ public class RecordData {
 		_ScoreList.Clear();
 		if(PlayerPrefs.HasKey("ScoreList")){
 			string scoreString = PlayerPrefs.GetString("ScoreList");
-			// Splits on the '|' char. The saved string has no trailing separator.
-			string[] scores = scoreString.Split("|"[0]);
+			// The saved string has no trailing separator.
+			string[] scores = scoreString.Split('|');
 			for(int i=0; i<scores.Length; i++)
 				_ScoreList.Add(UnityScript.Lang.UnityBuiltins.parseInt(scores[i]));
 			DeSort(_ScoreList);
@@ -128,7 +128,7 @@ public class RecordData {
 		_unlockCarList = new int[]{1,0,0,0};
 		if(PlayerPrefs.HasKey("CarUnlockList")){
 			string unlockString = PlayerPrefs.GetString("CarUnlockList");
-			string[] unlockids = unlockString.Split("|"[0]);
+			string[] unlockids = unlockString.Split('|');
 			for(int i=0; i<unlockids.Length; i++)
 				_unlockCarList[1+i] = UnityScript.Lang.UnityBuiltins.parseInt(unlockids[i]);
 		}

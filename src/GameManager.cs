@@ -692,11 +692,11 @@ public class GameManager : MonoBehaviour
 		using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		if (visible)
 		{
-			activity.Call("EnableAds", new object[0]);
+			activity.Call("EnableAds");
 		}
 		else
 		{
-			activity.Call("DisableAds", new object[0]);
+			activity.Call("DisableAds");
 		}
 	}
 
@@ -704,14 +704,14 @@ public class GameManager : MonoBehaviour
 	{
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		activity.Call("HideHomeAds", new object[0]);
+		activity.Call("HideHomeAds");
 	}
 
 	public virtual void ShowAdAndPrompt()
 	{
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		activity.Call("ShowAdAndPrompt", new object[0]);
+		activity.Call("ShowAdAndPrompt");
 	}
 
 	public virtual void ShowSildeAd(bool visible)
@@ -720,11 +720,11 @@ public class GameManager : MonoBehaviour
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		if (visible)
 		{
-			activity.Call("ShowSildeAd", new object[0]);
+			activity.Call("ShowSildeAd");
 		}
 		else
 		{
-			activity.Call("HideSildeAd", new object[0]);
+			activity.Call("HideSildeAd");
 		}
 	}
 
@@ -732,17 +732,14 @@ public class GameManager : MonoBehaviour
 	{
 		using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		activity.Call("OnMainMenuVisible", new object[0]);
+		activity.Call("OnMainMenuVisible");
 	}
 
 	public virtual void LogToAndorid(string msg)
 	{
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		activity.Call("LogOutput", new object[]
-		{
-			msg
-		});
+		activity.Call("LogOutput", msg);
 	}
 
 	/// <summary>
@@ -752,7 +749,7 @@ public class GameManager : MonoBehaviour
 	{
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		int result = activity.Call<int>("IsOfferWallEnable", new object[0]);
+		int result = activity.Call<int>("IsOfferWallEnable");
 		return result == 1;
 	}
 
@@ -786,10 +783,7 @@ public class GameManager : MonoBehaviour
 			{
 				AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 				AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-				activity.Call("SyncLocalScores", new object[]
-				{
-					scoreList.Join(" ")
-				});
+				activity.Call("SyncLocalScores", scoreList.Join(" "));
 			}
 			RecordData.SyncLocalScoreDone(true);
 		}
@@ -802,7 +796,7 @@ public class GameManager : MonoBehaviour
 	{
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		int result = activity.Call<int>("QuitImmediately", new object[0]);
+		int result = activity.Call<int>("QuitImmediately");
 		return result == 1;
 	}
 }

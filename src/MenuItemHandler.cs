@@ -47,14 +47,14 @@ public class MenuItemHandler : MonoBehaviour
 	{
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-        activity.Call("ShowMoreGames", new object[0]);
+        activity.Call("ShowMoreGames");
 	}
 
 	public virtual void OnClickFreeCoin(GameObject button)
 	{
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		activity.Call("ShowOfferWall", new object[0]);
+		activity.Call("ShowOfferWall");
 	}
 
 	/// <summary>
@@ -135,14 +135,14 @@ public class MenuItemHandler : MonoBehaviour
 	{
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		activity.Call("LoadSelfMarket", new object[0]);
+		activity.Call("LoadSelfMarket");
 	}
 
 	public virtual void OnClickShare()
 	{
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		activity.Call("ShowShareFromCover", new object[0]);
+		activity.Call("ShowShareFromCover");
 	}
 
 	public virtual void OnClickShareScore()
@@ -151,10 +151,7 @@ public class MenuItemHandler : MonoBehaviour
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		// The host receives the score as a decimal string.
 		int currentScore = GameManager.GetSingleton().GetInGameWnd().GetCurScorePoint();
-		activity.Call("ShowShareFromScore", new object[]
-		{
-			currentScore.ToString()
-		});
+		activity.Call("ShowShareFromScore", currentScore.ToString());
 	}
 
 	public virtual void OnClickSound(GameObject button)
@@ -178,6 +175,6 @@ public class MenuItemHandler : MonoBehaviour
 	{
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		activity.Call("ShowLocalScore", new object[0]);
+		activity.Call("ShowLocalScore");
 	}
 }

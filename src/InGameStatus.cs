@@ -481,7 +481,7 @@ public partial class InGameStatus : MonoBehaviour
 	/// </summary>
 	public void StartExplosionCT (object callbackMethod)
 	{
-		ui_exploCTSec = time_secs * 100 + (int)millsecs_part;
+		ui_exploCTSec = time_secs * secs_factor + (int)millsecs_part;
 		ui_exploCT = ui_exploCTDefault;
 		ui_exploCTStarted = true;
 		UpdateExplosionCounter (ui_exploCT);
@@ -500,10 +500,10 @@ public partial class InGameStatus : MonoBehaviour
 			if (ui_exploCTCallback != null)
 				ui_exploCTCallback ();
 		} else {
-			int curSec = time_secs * 100 + (int)millsecs_part;
+			int curSec = time_secs * secs_factor + (int)millsecs_part;
 			// Counts in game time, which only advances in state 5, so pausing freezes the
 			// countdown.
-			if (curSec - ui_exploCTSec >= 100) {
+			if (curSec - ui_exploCTSec >= secs_factor) {
 				ui_exploCTSec = curSec;
 				ui_exploCT -= 1;
 				UpdateExplosionCounter (ui_exploCT);

@@ -111,8 +111,7 @@ public class MenuItemHandler : MonoBehaviour
 
 	public virtual void OnBuyExhibirCar(GameObject gameObj)
 	{
-		CarManager carManager = GameManager.GetSingleton().GetCarMng();
-		carManager.BuySelectCar();
+		GameManager.GetSingleton().GetCarMng().BuySelectCar();
 	}
 
 	public virtual void OnClickReplay()

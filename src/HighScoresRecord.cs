@@ -34,8 +34,7 @@ public class HighScoresRecord
 	private string GetMacAddress()
 	{
 		NetworkInterface[] allNetworkInterfaces = NetworkInterface.GetAllNetworkInterfaces();
-		int i = 0;
-		for (int count = allNetworkInterfaces.Length; i < count; i++)
+		for (int i = 0; i < allNetworkInterfaces.Length; i++)
 		{
 			NetworkInterface networkInterface = allNetworkInterfaces[i];
 			PhysicalAddress physicalAddress = networkInterface.GetPhysicalAddress();
